@@ -350,18 +350,17 @@ namespace KNmNcrcoBD
             }
             catch (CommunicationException ex)
             {
-                // A communication failure or a timeout returns 0 with the message, and it is not
-                // raised as an error. Because InicializaServer treats only a result of 1 as
-                // failure, a dropped reconnect login does not throw there.
+                // A communication failure or a timeout returns 1 with the message, as a failed
+                // login does, so InicializaServer raises it instead of retrying without a session.
                 p_data_out = 0;                
                 p_txtError = ex.Message ;
-                return 0;
+                return 1;
             }
             catch (TimeoutException ex)
             {
                 p_data_out = 0;
                 p_txtError = ex.Message;
-                return 0;
+                return 1;
             }
             catch (Exception ex)
             {
