@@ -623,13 +623,17 @@ namespace KNmNcrcoBD
         #endregion
 
         /// <summary>
-        /// Must be called before any other member. It stores the arguments for reconnects and
-        /// replaces the channel without closing the previous one.
+        /// Must be called before any other member. It stores the arguments for reconnects, aborts
+        /// the previous channel and replaces it.
         /// </summary>
         public void Set_Appserver(string valueA,string valueB)
         {
             g_valueA = valueA;
             g_valueB = valueB;
+            if (com != null)
+            {
+                ((IClientChannel)com).Abort();
+            }
             com = new ServiceWrapper<ServiceReference.IKNmNcrcoWCF>(valueA, valueB).Channel;
         }
 
