@@ -33,11 +33,11 @@ namespace KNmNcrcoBD
         private object g_data_out;
         private string g_Txterror;
         /// <summary>
-        /// Set_Appserver stores this endpoint argument and the next one, so InicializaServer can
-        /// rebuild the channel with the same values.
+        /// Set_Appserver stores the server's host and port, so InicializaServer can rebuild the
+        /// channel with the same values.
         /// </summary>
-        private string g_valueA;
-        private string g_valueB;
+        private string g_servidor;
+        private string g_puerto;
         /// <summary>
         /// Text appended to timeout and communication errors for methods that do not retry.
         /// </summary>
@@ -56,7 +56,7 @@ namespace KNmNcrcoBD
         /// </summary>
         private void InicializaServer() 
         {
-            Set_Appserver(g_valueA, g_valueB);
+            Set_Appserver(g_servidor, g_puerto);
             if (ProgramLogin(g_data_in, out g_data_out, out g_Txterror) == 1)
             {
                 throw new COMException(g_Txterror);
@@ -626,15 +626,15 @@ namespace KNmNcrcoBD
         /// Must be called before any other member. It stores the arguments for reconnects, aborts
         /// the previous channel and replaces it.
         /// </summary>
-        public void Set_Appserver(string valueA,string valueB)
+        public void Set_Appserver(string pStServidor,string pStPuerto)
         {
-            g_valueA = valueA;
-            g_valueB = valueB;
+            g_servidor = pStServidor;
+            g_puerto = pStPuerto;
             if (com != null)
             {
                 ((IClientChannel)com).Abort();
             }
-            com = new ServiceWrapper<ServiceReference.IKNmNcrcoWCF>(valueA, valueB).Channel;
+            com = new ServiceWrapper<ServiceReference.IKNmNcrcoWCF>(pStServidor, pStPuerto).Channel;
         }
 
         private void OnChannelFaulted(object sender, System.EventArgs e) { }
