@@ -374,7 +374,7 @@ namespace KNmNcrcoBD
             // DBNull is sent as [""] so the service always receives an array.
             if (pDataIN is DBNull)
             {
-                arrayin = new Object[1]; ;
+                arrayin = new Object[1];
                 arrayin[0] = "";
             }
             else
@@ -498,8 +498,7 @@ namespace KNmNcrcoBD
             {
                  
                 object[] arrayin = (object[]) pDataIN;
-                int valor = com.GenerarRMT(arrayin );
-                return valor;
+                return com.GenerarRMT(arrayin);
             }
             catch (FaultException ex)
             {
@@ -653,7 +652,7 @@ namespace KNmNcrcoBD
                     ((System.ServiceModel.IClientChannel)com).Abort();
                 }
                 else
-                    ((ICommunicationObject)((IClientChannel)com)).Close();
+                    ((IClientChannel)com).Close();
             }
         }
     }
